@@ -1,0 +1,9 @@
+using System;
+
+namespace Reliable.BusinessDomains.Animations
+{
+  public interface IExceptionLogger
+  {
+    void Log(Exception exception);
+  }
+}
