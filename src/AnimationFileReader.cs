@@ -110,7 +110,7 @@ namespace Reliable.DataPersistence.Animations
             string[] imageTypes = { ".png", ".jpg", ".jpeg", ".gif", ".bmp" };
             fileNamesInDirectory =
               fileNamesInDirectory.Where(
-                fileName => imageTypes.Any(fileExtenstion => fileName.EndsWith(fileExtenstion, StringComparison.CurrentCultureIgnoreCase)))
+                fileName => imageTypes.Any(fileExtension => fileName.EndsWith(fileExtension, StringComparison.CurrentCultureIgnoreCase)))
                 .ToArray();
           }
 
