@@ -19,7 +19,7 @@ namespace Reliable.CrossCuttingServices.FileSystemUtilities
       return Encoding.ASCII.GetBytes(Convert.ToBase64String(this.ReadFileContents(pathSegments).ToArray()));
     }
 
-    public ICollection<string> GetFileNameInDirectory(ICollection<string> pathSegments)
+    public ICollection<string> GetFileNamesInDirectory(ICollection<string> pathSegments)
     {
       return this.GetFilePathsInDirectory(pathSegments).Select(Path.GetFileName).ToArray();
     }

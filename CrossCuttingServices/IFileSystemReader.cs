@@ -9,7 +9,7 @@ namespace Reliable.CrossCuttingServices.FileSystemUtilities
 
     ICollection<byte> ReadFileContentsEncoded(ICollection<string> pathSegments);
 
-    ICollection<string> GetFileNameInDirectory(ICollection<string> pathSegments);
+    ICollection<string> GetFileNamesInDirectory(ICollection<string> pathSegments);
 
     ICollection<string> GetFilePathsInDirectory(ICollection<string> pathSegments);
 

@@ -100,7 +100,7 @@ namespace Reliable.DataPersistence.Animations
       {
         try
         {
-          var fileNamesInDirectory = this.fileSystemAccessor.GetFileNameInDirectory(new[] { this.rootFilePath, animationName });
+          var fileNamesInDirectory = this.fileSystemAccessor.GetFileNamesInDirectory(new[] { this.rootFilePath, animationName });
           if (fileTypes == "json")
           {
             fileNamesInDirectory = fileNamesInDirectory.Where(fileName => fileName.EndsWith(".json", StringComparison.CurrentCultureIgnoreCase)).ToArray();
